@@ -35,7 +35,12 @@ public class CardBehavior : MonoBehaviour
         // Without a SpreadManager in the scene a click does nothing at all.
         if (spreadManager != null)
         {
+            Transform parentBefore = transform.parent;
             spreadManager.MoveCardToSpread(this.gameObject);
+            if (transform.parent == parentBefore)
+            {
+                return;
+            }
             // MoveCardToSpread already picks an orientation and fills the side panel; this call
             // rolls again and overwrites both, so the shown meaning matches this final roll.
             SetRandomOrientation();

@@ -23,6 +23,8 @@ public class CardDrawManager : MonoBehaviour
 
     public void DrawCard()
     {
+        // Cards destroyed by a deck reset leave the snapshot.
+        deckCards.RemoveAll(card => card == null);
         // Silently does nothing when the deck is empty or the spread is full.
         if (deckCards.Count > 0 && spreadArea.childCount < maxCardsInSpread)
         {

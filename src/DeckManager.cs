@@ -41,6 +41,13 @@ public class DeckManager : MonoBehaviour
 
     public void ResetDeck()
     {
+        // Cards in the spread go back to the deck first, so its slots are free for the new cards.
+        SpreadManager spreadManager = FindObjectOfType<SpreadManager>();
+        if (spreadManager != null)
+        {
+            spreadManager.ResetToDefault();
+        }
+
         // Null checks cover cards already destroyed elsewhere.
         foreach (var card in instantiatedCards)
         {

@@ -109,6 +109,11 @@ public class SpreadManager : MonoBehaviour
 
     public void MoveCardToSpread(GameObject card)
     {
+        if (spreadCards.Contains(card))
+        {
+            return;
+        }
+
         if (activeSpread != null && spreadSlots.Count > 0)
         {
 

@@ -108,6 +108,10 @@ public class SceneTests
         Assert.False(SidePanelManager.Instance.sidePanel.activeSelf);
         Assert.Equal("", SidePanelManager.Instance.cardNameText.text);
         Assert.Equal("", SidePanelManager.Instance.cardMeaningText.text);
+        Transform fresh = Children("DeckArea")[2];
+        Play(fresh.name, "DrawButton");
+        Assert.Equal("Slot1", fresh.parent.name);
+        Assert.Empty(Children("SpreadArea"));
     }
 
     [Theory]
@@ -138,7 +142,7 @@ public class SceneTests
     {
         OpenReading(5);
         List<Transform> deck = Children("DeckArea");
-        Play(deck[0].name, deck[2].name);
+        Play(deck[0].name, deck[2].name, deck[2].name);
         Assert.Equal("Slot1", deck[0].parent.name);
         Assert.Equal("Slot2", deck[2].parent.name);
         Assert.Equal("TheHighPriestess", SpriteOf(deck[2]));
@@ -150,6 +154,7 @@ public class SceneTests
         Play("SpreadSettingsButton", "SingleCardButton", deck[1].name, deck[3].name);
         Assert.Equal("SingleCardSpread", deck[1].parent.parent.name);
         Assert.Equal("DeckArea", deck[3].parent.name);
+        Assert.Equal("CardBack", SpriteOf(deck[3]));
     }
 
     [Fact]
